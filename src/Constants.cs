@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Constants : MonoBehaviour
+{
+	public const string TAG_FRIEND = "Friend";
+	public const string TAG_FOE = "Foe";
+
+	public const string LAYER_ENTITIES = "Entities";
+	public const string LAYER_BULLETS = "Bullets";
+
+	// Files
+	public const string HIGH_SCORE_FILE_NAME = "score";
+	/// <summary>
+	/// Must match the file name that MenuSettings reads and writes.
+	/// </summary>
+	public const string USER_SETTINGS_FILE = "userFile";
+}
