@@ -44,8 +44,8 @@ public class Bullet : MonoBehaviour {
 	void Start () {
         sRenderer = GetComponent<SpriteRenderer>();
 
-        // With NONE, the sprite keeps its own color.
-        if (color != BulletColor.NONE)
+        // With NULL, the sprite keeps its own color.
+        if (color != BulletColor.NULL)
             sRenderer.color = ColorMatcher.Instance.GetColor(color);
         CalcMoveVector();
         Activate();
@@ -59,7 +59,7 @@ public class Bullet : MonoBehaviour {
 
     public void RefreshColor()
     {
-        if (color != BulletColor.NONE)
+        if (color != BulletColor.NULL)
             GetComponent<SpriteRenderer>().color = ColorMatcher.Instance.GetColor(color);
     }
 

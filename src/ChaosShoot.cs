@@ -35,7 +35,7 @@ public class ChaosShoot : AbstractState
         {
             elapsed = 0;
             orbitIndex++;
-            while(orbitIndex < boss.Orbits.Count && boss.Orbits[orbitIndex].Weapons[0].Type == IWeapon.IWeaponType.None)
+            while(orbitIndex < boss.Orbits.Count && boss.Orbits[orbitIndex].Weapons[0].Type == WeaponType.NULL)
             {
                 orbitIndex++;
             }

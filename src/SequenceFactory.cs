@@ -11,7 +11,7 @@ public class SequenceFactory
     {
         var s1 = new Wait(boss, 1);
         // PrepareSpiralShoot has to run directly before SpiralShoot, because SpiralShoot only
-        // fires orbits marked TOBESHOT.
+        // fires the orbits PrepareSpiralShoot set Active.
         var s2 = new PrepareSpiralShoot(boss);
         var s3 = new SpiralShoot(boss, 7f);
         var s4 = new Wait(boss, 0.5f);

@@ -25,7 +25,7 @@ public class SpiralShoot : AbstractState
 
         foreach (var o in boss.Orbits)
         {
-            if (o.CurState == IOrbit.OrbitState.TOBESHOT)
+            if (o.CurState == Orbit.State.Active)
             {
                 relevantOrbits.Add(o);
                 o.StartShootingAllWeapons();

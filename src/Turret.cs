@@ -164,7 +164,7 @@ public class Turret : MonoBehaviour, IHitable {
         }
 
         float speed = defaultMinRotSpeed;
-        if (weapon.Type == WeaponType.laser)
+        if (weapon.Type == WeaponType.LASER)
         {
             // Laser weapons turn at half speed.
             speed *= 0.5f;
@@ -204,7 +204,7 @@ public class Turret : MonoBehaviour, IHitable {
             weaponPrefab = Owner.weaponPrefabs[Random.Range(0, Owner.weaponPrefabs.Count)];
             weapon = weaponPrefab.GetComponent<IWeapon>();
             ++attempts;
-        } while (weapon.Type == WeaponType.laser && attempts < 100);
+        } while (weapon.Type == WeaponType.LASER && attempts < 100);
 
         return weaponPrefab;
     }

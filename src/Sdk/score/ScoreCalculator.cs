@@ -1,4 +1,3 @@
-using sdk.gamelogic.score;
 
 namespace sdk.score
 {

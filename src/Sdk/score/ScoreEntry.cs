@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine;
 using SimpleJSON;
 using System.Security.Cryptography;
-using sdk.gamelogic.score;
 
 namespace sdk.score
 {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives the local player's name.
+/// </summary>
+public interface IPlayerProfileManager
+{
+    string GetPlayerName();
+}

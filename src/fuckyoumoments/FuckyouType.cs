@@ -1,0 +1,12 @@
+namespace fuckyoumoments
+{
+    public enum FuckyouType
+    {
+        AsteroidRain,
+        BackAndWhite,
+        Pixelized,
+        RoamingBoss,
+        SwarmSpawn,
+        TurretSpawn
+    }
+}

@@ -1,0 +1,11 @@
+namespace fuckyoumoments
+{
+    /// <summary>
+    /// Whether a moment is running.
+    /// </summary>
+    public enum State
+    {
+        Inactive,
+        Active
+    }
+}
