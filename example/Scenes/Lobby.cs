@@ -1,0 +1,5 @@
+// The host's lobby scene.
+public static partial class Scenes
+{
+    public static void Lobby() { }
+}
