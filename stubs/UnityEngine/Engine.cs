@@ -455,6 +455,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, timer and input: a fresh engine for the next test.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); colliders.Clear(); cameras.Clear(); pendingStart.Clear();
             pendingDestroy.Clear(); timedDestroy.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear();
             heldBack = null; requestedScene = -1; fixedAccumulator = 0; FrameCount = 0;
