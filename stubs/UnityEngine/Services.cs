@@ -130,7 +130,8 @@ namespace UnityEngine
             return body;
         }
 
-        public bool isDone { get { return request.IsCompleted; } }
+        /// <summary>Waits for the answer (at most the timeout): the frames run faster than real time, so a request takes one frame.</summary>
+        public bool isDone { get { try { request.Wait(); } catch (Exception) { } return true; } }
         public string error
         {
             get { return request.IsFaulted ? request.Exception.GetBaseException().Message : request.IsCanceled ? "timed out" : null; }
