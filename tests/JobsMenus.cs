@@ -17,7 +17,7 @@ public class JobsMenus : EngineTest
         var lines = HostRun.Run("2.9 dump; 3.5 dump; 3.6 quit", folder: folder);
         Assert.Equal("scene: splash", lines[0]);
         Assert.Contains("Error: File does not exist: userFile.", lines);
-        Assert.True(lines.IndexOf("dump: splash time 2.90 timeScale 1.00") < lines.IndexOf("scene: menuMain"));
+        Assert.InRange(lines.IndexOf("dump: splash time 2.90 timeScale 1.00"), 0, lines.IndexOf("scene: menuMain"));
         Assert.Contains("\"graphicsQuality\":2", File.ReadAllText(Path.Combine(folder, "userFile")));
     }
 
