@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float scaledDelta;
         internal static bool inFixedStep;
         internal static float timeSinceLevelLoadStart;
         public static float time { get; internal set; }
@@ -23,7 +22,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get { return Engine.FrameCount; } }
-        internal static void Reset() { time = unscaledTime = timeSinceLevelLoadStart = scaledDelta = 0; timeScale = 1; fixedDeltaTime = Engine.FrameTime; }
+        internal static void Reset() { time = unscaledTime = timeSinceLevelLoadStart = 0; timeScale = 1; fixedDeltaTime = Engine.FrameTime; }
     }
 
     public enum KeyCode
