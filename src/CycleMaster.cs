@@ -81,8 +81,9 @@ public class CycleMaster : MonoBehaviour
             FuckYouActive(Array.IndexOf<int>(this.fuckYouCycles, this.currentCycle) > -1);
         }
 
+        this.currentCycle++;
         if (CycleStarted != null)
-            CycleStarted(++this.currentCycle);
+            CycleStarted(this.currentCycle);
     }
 
     private void RegisterHealthEvents()

@@ -36,13 +36,15 @@ public static partial class Scenes
         Sprite("[Shield]", player.transform);
         GameObject thruster = Build.Obj("Thruster", player.transform, typeof(ParticleEmitter), typeof(AudioSource), typeof(ThrusterSoundController));
         player.With<Thruster>(t => t.thruster = thruster.GetComponent<ParticleEmitter>());
+        ParticleEmitter heal = Build.Obj("HealParticles", player.transform, typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
+        player.With<RestorHealthOverTime>(r => r.healParticles = heal);
         Build.Obj("HitSounds", player.transform, typeof(AudioSource)).With<AudioSource>(a => a.clip = Build.Clip("hit"));
         Build.Obj("DeathSounds", player.transform, typeof(AudioSource)).With<AudioSource>(a => a.clip = Build.Clip("death"));
         return Build.Prefab(player.transform);
     }
 
     /// <summary>ColorMatcher, and WeaponProvider with the gun and its bullet prefab.</summary>
-    public static void Weapons()
+    public static WeaponProvider Weapons()
     {
         Build.Obj("ColorMatcher", typeof(ColorMatcher)).With<ColorMatcher>(m =>
         {
@@ -57,7 +59,7 @@ public static partial class Scenes
         GameObject gun = Build.Prefab(Build.Obj("Gun", typeof(Gun), typeof(AudioSource), typeof(GunSoundController)).Layer("Pickup"));
         gun.With<Gun>(g => { g.type = WeaponType.GUN; g.bulletPrefab = bullet; });
         gun.With<AudioSource>(a => a.clip = Build.Clip("shot"));
-        Build.Obj("WeaponProvider", typeof(WeaponProvider)).With<WeaponProvider>(w =>
+        return Build.Obj("WeaponProvider", typeof(WeaponProvider)).With<WeaponProvider>(w =>
         {
             w.baseWeaponPrefab = gun;
             w.bulletPrefabs = new[] { bullet };
