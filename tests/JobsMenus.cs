@@ -38,6 +38,8 @@ public class JobsMenus : EngineTest
         Play("menuMain", "0.1 quit");
         Assert.Equal(0, QualitySettings.GetQualityLevel());
         Assert.Equal("Alice", GameObject.Find("NameInput").GetComponent<InputField>().text);
+        Play("highScore", "0.1 quit");
+        Assert.Equal("Alice", GameObject.Find("NameInput").GetComponent<InputField>().text);
     }
 
     [Fact]
