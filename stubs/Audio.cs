@@ -50,7 +50,6 @@ namespace UnityEngine.Audio
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public bool SetFloat(string name, float value) { floats[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { return floats.TryGetValue(name, out value); }
     }
 
     public class AudioMixerGroup : Object

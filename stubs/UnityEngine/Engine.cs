@@ -149,7 +149,6 @@ namespace UnityEngine
             return table[name] = m;
         }
 
-        internal static bool HasMethod(MonoBehaviour mb, string name) { return Find(mb.GetType(), name) != null; }
 
         internal static object Call(MonoBehaviour mb, string name, object arg)
         {
@@ -289,7 +288,6 @@ namespace UnityEngine
             }
             object y = c.routine.Current;
             if (y is WaitForSeconds) c.waitFor = Time.time + ((WaitForSeconds)y).seconds;
-            else if (y is WaitForSecondsRealtime) c.waitFor = -(Time.unscaledTime + ((WaitForSecondsRealtime)y).seconds);
             else if (y is IEnumerator) c.waitFor = StartCoroutine(c.owner, (IEnumerator)y);
             else if (y is Coroutine || y is WWW) c.waitFor = y;
             else c.waitFor = FrameCount;
@@ -299,7 +297,7 @@ namespace UnityEngine
         {
             object w = c.waitFor;
             if (w is int) return FrameCount > (int)w;
-            if (w is float) return (float)w >= 0 ? Time.time >= (float)w : Time.unscaledTime >= -(float)w;
+            if (w is float) return Time.time >= (float)w;
             if (w is Coroutine) return ((Coroutine)w).done;
             if (w is WWW) return ((WWW)w).isDone;
             return true;
@@ -417,7 +415,6 @@ namespace UnityEngine
         // ---- scenes ----
         /// <summary>Registers a scene builder; scenes get their index in registration order.</summary>
         public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
-        public static IEnumerable<string> SceneNames { get { return scenes.Select(s => s.Key); } }
 
         internal static void RequestLoad(string name)
         {
@@ -441,7 +438,6 @@ namespace UnityEngine
             ProcessDestroys();
             SceneName = scenes[index].Key;
             SceneIndex = index;
-            Time.timeSinceLevelLoadStart = Time.time;
             Output("scene: " + SceneName);
             heldBack = new List<Component>();
             List<Component> created;

@@ -9,9 +9,7 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger = true;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
         internal virtual float Extent() { return 0.5f * Scale(); }
         internal float Scale() { Vector3 s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Abs(s.y)); }
         internal Vector2 Center() { return (Vector2)transform.TransformPoint(offset); }
@@ -23,30 +21,16 @@ namespace UnityEngine
         internal override float Extent() { return radius * Scale(); }
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-        internal override float Extent() { return 0.5f * Math.Max(size.x, size.y) * Scale(); }
-    }
-
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1, mass = 1, drag;
-        public bool isKinematic;
-        public void AddForce(Vector2 force) { velocity += force / mass; }
     }
 
     public struct LayerMask
     {
         internal static readonly string[] names = new string[32];
-        public int value;
         public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
-        public static string LayerToName(int layer) { return names[layer] ?? ""; }
-        public static int GetMask(params string[] layers) { return layers.Sum(l => 1 << NameToLayer(l)); }
         /// <summary>The host names the layers, as Unity's tag manager does.</summary>
         public static void SetLayerName(int layer, string name) { names[layer] = name; }
-        public static implicit operator int(LayerMask m) { return m.value; }
     }
 
     public static class Physics2D
@@ -54,9 +38,7 @@ namespace UnityEngine
         static readonly bool[,] ignored = new bool[32, 32];
         static HashSet<long> touching = new HashSet<long>();
 
-        public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
         public static void IgnoreLayerCollision(int a, int b, bool ignore) { ignored[a, b] = ignored[b, a] = ignore; }
-        public static bool GetIgnoreLayerCollision(int a, int b) { return ignored[a, b]; }
 
         internal static void Reset()
         {

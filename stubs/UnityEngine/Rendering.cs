@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
         [SerializeField] float aspectOverride = -1;
 
@@ -37,54 +35,35 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(p);
             return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z)); }
     }
 
     public class Texture : Object
     {
         public int width = 1, height = 1;
     }
-    public class Texture2D : Texture { }
     public class RenderTexture : Texture
     {
         public int antiAliasing = 1;
         public void Release() { }
     }
     public class Sprite : Object { }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Shader shader;
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source.properties) properties[p.Key] = p.Value; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string name, Color value) { properties[name] = value; }
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public void SetVector(string name, Vector4 value) { properties[name] = value; }
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) ? (Color)v : Color.white; }
-        public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) ? (float)v : 0; }
-        public bool HasProperty(string name) { return properties.ContainsKey(name); }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         [SerializeField] Material m_Material;
         public Material material
         {
             get { return m_Material ?? (m_Material = new Material()); }
             set { m_Material = value; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public bool isVisible
         {
             get
@@ -102,6 +81,5 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 }

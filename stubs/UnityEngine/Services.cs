@@ -11,18 +11,13 @@ namespace UnityEngine
     public static class Time
     {
         internal static bool inFixedStep;
-        internal static float timeSinceLevelLoadStart;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - timeSinceLevelLoadStart; } }
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : Engine.FrameTime * timeScale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
-        internal static void Reset() { time = unscaledTime = timeSinceLevelLoadStart = 0; timeScale = 1; fixedDeltaTime = Engine.FrameTime; }
+        internal static void Reset() { time = unscaledTime = 0; timeScale = 1; fixedDeltaTime = Engine.FrameTime; }
     }
 
     public enum KeyCode
@@ -54,10 +49,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return held.Any(k => !before.Contains(k)); } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 
     public static class Debug
@@ -65,37 +56,20 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Output(Convert.ToString(message)); }
         public static void LogWarning(object message) { Engine.Output("Warning: " + message); }
         public static void LogError(object message) { Engine.Output("Error: " + message); }
-        public static void LogException(Exception e) { Engine.LogException(e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public static class Application
     {
         public static void Quit() { Engine.QuitRequested = true; }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-        public static int loadedLevel { get { return Engine.SceneIndex; } }
-        public static string loadedLevelName { get { return Engine.SceneName; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static int targetFrameRate { get; set; }
-        public static string persistentDataPath { get { return "."; } }
     }
 
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public class WWWForm
@@ -117,7 +91,6 @@ namespace UnityEngine
             this.url = url;
             request = Send(url, form);
         }
-        public WWW(string url) : this(url, null) { }
 
         static async Task<string> Send(string url, WWWForm form)
         {
@@ -143,7 +116,6 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static bool fullScreen { get; set; }
     }
 
     public static class QualitySettings
@@ -154,8 +126,6 @@ namespace UnityEngine
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
         public static int masterTextureLimit { get; set; }
-        public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; }
         internal static void Reset() { level = 3; masterTextureLimit = 0; }
     }
 
@@ -168,23 +138,14 @@ namespace UnityEngine
     {
         public static Color color { get; set; }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get { return Engine.SceneName; } }
-        public int buildIndex { get { return Engine.SceneIndex; } }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string name) { Engine.RequestLoad(name); }
         public static void LoadScene(int index) { Engine.RequestLoad(index); }
-        public static Scene GetActiveScene() { return new Scene(); }
     }
 }
