@@ -44,7 +44,6 @@ public class HealthbarScript : MonoBehaviour
         {
             // Health reaching zero resets the bar to full.
             onDeath();
-            health = 0;
         } else
         {
             health = newHealth;

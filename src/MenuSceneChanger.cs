@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads a menu scene, at once or after a delay in scaled seconds.
+/// Loads a menu scene, at once or after a delay in scaled seconds; a way to highScore from here
+/// shows the table only.
 /// </summary>
 public class MenuSceneChanger : MonoBehaviour
 {
@@ -11,6 +12,7 @@ public class MenuSceneChanger : MonoBehaviour
 
     public void ChangeScene(string name, float delay = 0)
     {
+        ShowCurrentScore.LoadFromMenu = name == "highScore";
         if (delay > 0)
         {
             StartCoroutine(ChangeSceneDelayed(name, delay));

@@ -19,6 +19,12 @@ public class Revivor : MonoBehaviour {
         }
         this.sqrRevivalRange = revivalRange * revivalRange;
 	}
+
+    // The lobby sends this once every player has joined, so each revivor knows all its friends.
+    void PrepareForGame()
+    {
+        Start();
+    }
 	
     public void StartReviving()
     {

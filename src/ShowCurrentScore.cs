@@ -20,6 +20,7 @@ public class ShowCurrentScore : MonoBehaviour {
         catch(Exception)
         {
             Debug.LogWarning("Score Instance is NULL");
+            LoadFromMenu = false;
             transform.parent.gameObject.SetActive(false);
             gameObject.GetComponentInParent<GetScore>().ShowOffline(string.Empty);
             return;

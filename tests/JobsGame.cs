@@ -120,7 +120,7 @@ public class JobsGame : EngineTest
     public void Job8_ShapesOfTheBulletsColourDieThenTheBossGrowsAndZoomsOut()
     {
         int phase = 0, shapesBefore = 0;
-        float hitWrong = -1, hitRight = -1, bar = 0, slow = 0, size = 0, reviverX = 0;
+        float hitWrong = -1, hitRight = -1, bar = 0, full = 0, slow = 0, size = 0, reviverX = 0;
         PlayUntil(5, 400, () =>
         {
             Boss boss = Find<Boss>();
@@ -144,6 +144,7 @@ public class JobsGame : EngineTest
             else if (phase == 1)
             {
                 slow = Time.timeScale;
+                full = HealthbarScript.Instance.health;
                 size = Camera.main.orthographicSize;
                 reviverX -= GameObject.Find("AutoReviver").transform.position.x;
                 phase = 2;
@@ -151,6 +152,7 @@ public class JobsGame : EngineTest
             return phase == 2 && boss.ExoShape.Shapes.Count > shapesBefore;
         });
         Assert.True(bar < 100);                                      // the healthbar follows the shapes
+        Assert.Equal(100f, full);                                     // and is full again for the next boss
         Assert.Equal(0, hitWrong);                                    // another colour does no harm
         Assert.Equal(1, hitRight);
         Assert.Equal(0.51f, slow, 2);                                 // slow motion at the boss's death
@@ -293,10 +295,11 @@ public class JobsGame : EngineTest
         int Icons(Health h) { return GameObject.Find("ShowHP").GetComponentsInChildren<HPArray>().Single(a => a.health == h).GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.enabled); }
         IEnumerable<string> Two()
         {
-            // The cheat key shields players[0], the keyboard player, so that one lives on.
-            foreach (string l in Lines(JoinPad + "; 5.8 down LeftAlt; 5.8 down Alpha2; 5.9 up LeftAlt; 5.9 up Alpha2; 6 dump")) yield return l;
+            // The pad joins first, so it revives a friend who joined after it; the keyboard player is shielded to live on.
+            foreach (string l in Lines("0 pad 0 Start 1; 0.1 pad 0 Start 0; 0.2 tap Q; 0.5 tap Q; 0.6 pad 0 Start 1; 0.7 pad 0 Start 0; 6 dump")) yield return l;
             keys = UnityEngine.Object.FindObjectsOfType<Controls>().Single(c => c.device == null).GetComponent<Health>();
             pad = UnityEngine.Object.FindObjectsOfType<Controls>().Single(c => c.device != null).GetComponent<Health>();
+            keys.GetComponent<Shield>().ArmShield(1000);
             pad.transform.position = keys.transform.position + new Vector3(0.5f, 0, 0);
             keys.Kill();
             yield return "6.2 pad 0 Action1 1";
@@ -312,7 +315,7 @@ public class JobsGame : EngineTest
         }
         Host.Run("lobby", 1, Two());
         float reviverX = GameObject.Find("AutoReviver").transform.position.x;
-        Assert.Equal(new[] { "False 0 at -8.7", "True 5 at -8.7", "3 icons", "True 5 at " + reviverX.ToString("F1", CultureInfo.InvariantCulture) + " True" }, seen);
+        Assert.Equal(new[] { "False 0 at 8.7", "True 5 at 8.7", "3 icons", "True 5 at " + reviverX.ToString("F1", CultureInfo.InvariantCulture) + " True" }, seen);
 
         var lives = new List<int>();
         IEnumerable<string> Alone()

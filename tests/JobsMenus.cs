@@ -89,9 +89,13 @@ public class JobsMenus : EngineTest
     [Fact]
     public void PadCyclesBodiesWhileHeldAndStartsWithTheKeyboardPlayer()
     {
-        Play("lobby", "0.2 pad 0 Start 1", "0.3 pad 0 Start 0", "0.4 pad 0 LeftStickX 1", "1.1 pad 0 LeftStickX 0", "1.2 quit");
+        // A keyboard player joins too and waits, so the pad's second Start shows its ready look without starting the game.
+        Play("lobby", "0.2 pad 0 Start 1", "0.3 pad 0 Start 0", "0.35 tap Q", "0.4 pad 0 LeftStickX 1", "1.1 pad 0 LeftStickX 0", "1.2 pad 0 Start 1", "1.3 pad 0 Start 0", "1.4 quit");
         Transform pad = Object.FindObjectsOfType<Controls>().Single(c => c.device != null).transform;
         Assert.Equal("Body1", pad.GetComponentsInChildren<SpriteRenderer>().First(r => r.name == "Body").sprite.name);
+        Transform panel = GameObject.Find("Panel0").transform;
+        Assert.Equal(48, panel.Find("ReadyInstruction").GetComponent<Text>().fontSize);
+        Assert.False(panel.Find("LeftArrow").GetComponent<Image>().enabled);
         var lines = HostRun.Run("0.2 pad 0 Start 1; 0.3 pad 0 Start 0; 0.5 tap Q; 0.8 tap Q; 1 pad 0 Start 1; 1.1 pad 0 Start 0; 1.5 dump; 2 quit", "lobby");
         Assert.Equal(2, lines.SkipWhile(l => l != "scene: game").Count(l => l.StartsWith("Player(Clone)")));
     }

@@ -64,10 +64,13 @@ public class JobsScores : EngineTest
     {
         string folder = HostRun.NewFolder();
         WriteScores(Path.Combine(folder, "score"), ("Ann", 300), ("Dan", 120));
-        var lines = HostRun.Run("3.5 click Highscore; 4 dump; 5.5 pad 0 Start 1; 6.5 quit", folder: folder);
-        Assert.Equal(new[] { "Ann", "Dan" }, Names(lines));
-        Assert.DoesNotContain(lines, l => l.StartsWith("CurrentScore:"));
-        Assert.Contains("scene: lobby", lines);
+        // Then a game over shows the name entry, and the menu's table after that game shows the table only.
+        var lines = HostRun.Run("3.5 click Highscore; 4 dump; 5.5 pad 0 Start 1; 5.6 pad 0 Start 0; 7 tap Q; 7.5 tap Q; " +
+            "60 dump; 60.5 type NameInput Bob; 62.5 tap Return; 64 tap Escape; 65 click Highscore; 66 dump; 66.5 quit", folder: folder);
+        Assert.Equal(new[] { "Ann", "Dan" }, Names(lines.TakeWhile(l => l != "scene: lobby").ToList()));
+        Assert.Equal(3, lines.Count(l => l.StartsWith("dump: highScore")));
+        Assert.Single(lines, l => l.StartsWith("CurrentScore:"));
+        Assert.Equal(new[] { "Ann", "Dan", "Bob" }, new Deserializer().Deserialize(Path.Combine(folder, "score")).Select(e => e.Key));
     }
 
     [Fact]
