@@ -1,5 +1,5 @@
 // Stands in for the SimpleJSON library, a plain stand-in over System.Text.Json: Parse, node[int],
-// node[string], AsInt, implicit string. A missing entry (index past the end, missing key, JSON null,
+// node[string], AsInt, AsLong, implicit string. A missing entry (index past the end, missing key, JSON null,
 // or the parse of an empty or invalid string) is a node that equals null.
 using System;
 using System.Globalization;
@@ -44,10 +44,15 @@ namespace SimpleJSON
 
         public int AsInt
         {
+            get { return (int)AsLong; }
+        }
+
+        public long AsLong
+        {
             get
             {
                 double d;
-                return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0;
+                return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (long)d : 0;
             }
         }
 

@@ -92,6 +92,7 @@ public class JobsScores : EngineTest
             Assert.EndsWith("Score[testLevel]: 100 pts (kills:1234, deaths:2, maxwave:42) shapes:1 elapsed:1 difficulty0", received);
             byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes("someOnetestLevel1001234242110"));
             Assert.Contains("\"hash\":\"" + Convert.ToHexStringLower(hash) + "\"", server.Best("testLevel"));
+            Assert.Contains("\"version\":1", server.Best("testLevel"));
         }
     }
 

@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using sdk;
+using sdk.messaging;
 using sdk.score;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,18 @@ public class ScoreFileTests : EngineTest
         score.ScoreShapeKill();
         score.AddAndSaveScore("bob");
         Assert.Equal(new[] { E("ann", 0), E("bob", 75) }, new Deserializer().Deserialize("score"));
+    }
+}
+
+public class ScoreCalculatorTests : EngineTest
+{
+    [Fact]
+    public void CalculateCountsTheTotalsOnceOnEachCall()
+    {
+        new GameObject("bus").AddComponent<MessagingSystem>();
+        var calculator = new ScoreCalculator(new Statistics());
+        int first = calculator.Calculate();
+        Assert.Equal(first, calculator.Calculate());
     }
 }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using sdk;
 using sdk.messaging;
 using sdk.messaging.messages;
@@ -53,6 +55,33 @@ public class MessagingSystemTests : EngineTest
         bus.SendMsgImmediately(T, new GenericMsg("b"));
         Assert.Equal(new[] { "b" }, got);
     }
+
+    [Fact]
+    public void MessageOfANewTypeSentByAListenerArrivesAtTheNextUpdate()
+    {
+        string other = MessageType.GAME_OVER.ToString();
+        bus.Register(T, m => bus.SendMsg(other, new GenericMsg("x")));
+        bus.Register(other, Listener);
+        Step();
+        bus.SendMsg(T, new GenericMsg("a"));
+        Step();
+        Assert.Empty(got);
+        Step(2);
+        Assert.Equal(new[] { "x" }, got);
+    }
+
+    [Fact]
+    public void MessagesSentFromAnotherThreadAllArrive()
+    {
+        int count = 0;
+        bus.Register(T, m => count++);
+        Step();
+        var worker = new Thread(() => { for (int i = 0; i < 20000; i++) bus.SendMsg(T, new GenericMsg("w")); });
+        worker.Start();
+        while (worker.IsAlive) Step();
+        Step();
+        Assert.Equal(20000, count);
+    }
 }
 
 public class DataTransporterTests : EngineTest
@@ -105,6 +134,8 @@ public class RandomAlternatingProviderTests
             seen.Add(last = next);
         }
         Assert.Equal(3, seen.Count);
+        var ints = new RandomAlternatingProvider<int>(new[] { 1, 2 });
+        Assert.DoesNotContain(0, Enumerable.Range(0, 50).Select(i => ints.Next).ToList());
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 // Stands in for the game's online score server (in memory), which cannot be had here.
 // Usage: dotnet run --project stubs/ScoreServer -- PORT
 // POST .../sns.php   form field v = base64 of the ScoreEntry JSON -> stores it, answers "ok".
-// POST .../gbsfl.php form field l = level -> JSON array of that level's ten best entries (l, v0..v8, hash).
+// POST .../gbsfl.php form field l = level -> JSON array of that level's ten best entries (l, v0..v8, hash, version).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +57,7 @@ static class Program
         var entry = new Dictionary<string, object> {
             ["l"] = str("lvl"), ["v0"] = num("score"), ["v1"] = num("kills"), ["v2"] = num("deaths"),
             ["v3"] = num("maxWave"), ["v4"] = num("destroyedShapes"), ["v5"] = num("elapsedTimeInMs"),
-            ["v6"] = num("difficulty"), ["v7"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["v8"] = str("playerName"), ["hash"] = str("hash") };
+            ["v6"] = num("difficulty"), ["v7"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["v8"] = str("playerName"), ["hash"] = str("hash"), ["version"] = num("version") };
         Entries.Add(entry);
         return "ok";
     }

@@ -12,6 +12,7 @@ namespace Sdk.Misc
         private readonly List<T> potentialNextElements;
 
         private T lastElement;
+        private bool hasLastElement;
 
         public RandomAlternatingProvider(ICollection<T> elements)
         {
@@ -33,11 +34,12 @@ namespace Sdk.Misc
                 T next = potentialNextElements[randomIdx];
                 potentialNextElements.RemoveAt(randomIdx);
 
-                if (lastElement != null)
+                if (hasLastElement)
                 {
                     potentialNextElements.Add(lastElement);
                 }
                 lastElement = next;
+                hasLastElement = true;
 
                 return next;
             }

@@ -34,7 +34,10 @@ namespace sdk.messaging
         public void Reset()
         {
             listeners.Clear();
-            messages.Clear();
+            lock (messages)
+            {
+                messages.Clear();
+            }
         }
 
         public void Update()
@@ -96,11 +99,15 @@ namespace sdk.messaging
         /// </summary>
         public void SendMsg(String type, IMessage msg)
         {
-            if (!messages.ContainsKey(type))
+            // Locked, as SendMsg may come from another thread while Update delivers.
+            lock (messages)
             {
-                messages[type] = new List<IMessage>();
+                if (!messages.ContainsKey(type))
+                {
+                    messages[type] = new List<IMessage>();
+                }
+                messages[type].Add(msg);
             }
-            messages[type].Add(msg);
         }
 
         /// <summary>
@@ -116,23 +123,27 @@ namespace sdk.messaging
 
         private void SendAllMsgs()
         {
-            // A listener that sends a message of a type not yet queued adds a key during this
-            // foreach, which throws InvalidOperationException. A message of an already queued type
-            // is delivered in this pass, because Count is re-read.
-            foreach (String type in messages.Keys)
+            // The lock is re-entrant, so listeners on this thread may still send. The types are
+            // copied first: a listener that sends a message of a type not yet queued leaves it for
+            // the next Update. A message of an already queued type is delivered in this pass,
+            // because Count is re-read.
+            lock (messages)
             {
-                if (listeners.ContainsKey(type))
+                foreach (String type in new List<String>(messages.Keys))
                 {
-                    for (int j = 0; j < messages[type].Count; j++)
+                    if (listeners.ContainsKey(type))
                     {
-                        IMessage msg = messages[type][j];
-                        FireMsg(type, msg);
+                        for (int j = 0; j < messages[type].Count; j++)
+                        {
+                            IMessage msg = messages[type][j];
+                            FireMsg(type, msg);
+                        }
                     }
+
+                    // Every queued message of a type is discarded after one pass, delivered or not.
+                    messages.Remove(type);
                 }
             }
-
-            // Every queued message is discarded after one pass, delivered or not.
-            messages.Clear();
         }
 
         private void FireMsg(String type, IMessage m)

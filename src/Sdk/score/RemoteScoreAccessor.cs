@@ -50,6 +50,7 @@ namespace sdk.score
             WWWForm p = new WWWForm();
 
             ScoreEntry req = ScoreEntry.Create(playerName, stats, lvl, score);
+            req.version = SCORE_VERSION;
 
             string json = req.ToBase64EncodedJsonString();
             p.AddField("v", json);

@@ -21,7 +21,7 @@ namespace sdk.score
         public int Calculate()
         {
             int oldScore = this.score;
-            score += stats.DestroyedExoShapes * SHAPE_DESTROYED;
+            score = stats.DestroyedExoShapes * SHAPE_DESTROYED;
             score += stats.TotalPlayerDeaths * PLAYER_DIED;
             score += stats.TotalKills * MOB_KILLED;
 

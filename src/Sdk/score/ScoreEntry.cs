@@ -49,7 +49,7 @@ namespace sdk.score
                     e.deaths = n["v2"].AsInt;
                     e.maxWave = n["v3"].AsInt;
                     e.destroyedShapes = n["v4"].AsInt;
-                    e.elapsedTimeInMs = n["v5"].AsInt;
+                    e.elapsedTimeInMs = n["v5"].AsLong;
                     e.difficulty = n["v6"].AsInt;
                     e.submitTime = n["v7"];
                     e.playerName = n["v8"];
