@@ -56,7 +56,7 @@ public class AbstractState : IState
 
     public virtual void Update(float deltaTime)
     {
-        elapsed += Time.deltaTime;
+        elapsed += deltaTime;
     }
 
     public virtual void Exit()

@@ -200,7 +200,7 @@ public class BodySelector : MonoBehaviour {
     }
 
     // Update is called once per frame
-    void FixedUpdate () {
+    void Update () {
         if (device != null)
         {
             float xAxisValue = device.GetControl(inputSettings.moveX).Value;

@@ -126,10 +126,6 @@ public class Controls : MonoBehaviour {
 
         SendControlMessage("Move", direction);
         SendControlMessage("Aim", aimDirection);
-
-        // Called again through CheckKeyboardActions, so PlayerKeepsShooting can run twice in one
-        // step.
-        KeyboardShooting();
     }
 
     private void CheckKeyboardStartStopAction(string action, KeyCode key)
@@ -269,10 +265,9 @@ public class Controls : MonoBehaviour {
     }
 
     /// <summary>
-    /// Menu input is read in OnGUI, which may run several times per frame; WasPressed keeps this to
-    /// one message per press.
+    /// Menu input is read in Update, once per frame, so each press sends one message.
     /// </summary>
-    void OnGUI()
+    void Update()
     {
         CheckControllerMenuActions("Pause", controllerInput.menuPause);
         CheckControllerMenuActions("UnPause", controllerInput.menuBack);

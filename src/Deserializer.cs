@@ -8,12 +8,12 @@ using System.IO;
         #region Public Methods
         /// <summary>
         /// File layout: an Int32 count, then count pairs of string and Int32. A missing file or a
-        /// short file throws, and the stream is then left open.
+        /// short file throws; the stream is closed either way.
         /// </summary>
         public List<KeyValuePair<string, int>> Deserialize(string fileName)
         {
 
-        Stream stream = new FileStream(fileName, FileMode.Open);
+        using Stream stream = new FileStream(fileName, FileMode.Open);
             BinaryReader reader = new BinaryReader(stream);
             int count = reader.ReadInt32();
             List<KeyValuePair<string, int>> list = new List<KeyValuePair<string, int>>();

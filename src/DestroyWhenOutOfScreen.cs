@@ -43,11 +43,11 @@ public class DestroyWhenOutOfScreen : MonoBehaviour
             return;
         }
         
-        // The timer resets on each check, so after the first check visibility is tested every
-        // CHECK_INTERVAL seconds.
+        // Each check takes CHECK_INTERVAL off the timer, so after the first check visibility is
+        // tested every CHECK_INTERVAL seconds.
         if (elapsed >= CHECK_INTERVAL)
         {
-            elapsed = 0;
+            elapsed -= CHECK_INTERVAL;
             if (!rend.isVisible)
             {
                 // The flag stops further checks while the delayed destroy is pending or the object

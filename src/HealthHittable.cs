@@ -16,7 +16,7 @@ public class HealthHittable : MonoBehaviour, IHitable
         health.OnDeath += OnDeath;
     }
 
-    public void Hit(BulletColor color, float damage, Vector3 dir, GameObject attacker)
+    public void Hit(BulletColor color, float damage, Vector3 bulletPos, GameObject attacker)
     {
         // Hits on dead objects are ignored, so no shake or particles after death.
         if (health.IsAlive)
@@ -39,7 +39,7 @@ public class HealthHittable : MonoBehaviour, IHitable
                 CameraShake.Instance.Shake(0.19f, 0.09f);
             }
 
-            ParticleManager.Instance().PlayerHit(this.transform.position, dir);
+            ParticleManager.Instance().PlayerHit(this.transform.position, this.transform.position - bulletPos);
         }
     }
 

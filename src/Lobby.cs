@@ -128,7 +128,7 @@ public class Lobby : MonoBehaviour
 
     /// <summary>
     /// bodySelectors is indexed by join order, so the number of players that can join is limited by
-    /// the selector panels; one more join than panels throws.
+    /// the selector panels; the joins check that a panel is left.
     /// </summary>
     void CreatePlayer(InputDevice device, ControllerInputSettings controllerInputSettings, KeyboardInputSettings keyboardInputSettings)
     {
@@ -159,11 +159,11 @@ public class Lobby : MonoBehaviour
             sceneChanger.ChangeScene(MenuSceneChanger.menuMainName);
         }
 
-        if (controller.GetControl(defaultControllerInput.join).WasPressed && IsDeviceFree(controller))
+        if (controller.GetControl(defaultControllerInput.join).WasPressed && IsDeviceFree(controller) && nextPlayerIdx < bodySelectors.Length)
         {
             CreatePlayer(controller, defaultControllerInput, null);
             // The join press only creates the player; the controller waits in
-            // awaitingJoinControllers until join is pressed again in a later step.
+            // awaitingJoinControllers until join is pressed again in a later frame.
             awaitingJoinControllers.Add(controller);
             joinedSomething = true;
         }
@@ -174,26 +174,22 @@ public class Lobby : MonoBehaviour
     bool HandleKeyboardJoins()
     {
         KeyboardInputSettings joinedKeyboardInput = null;
-        // Several schemes may press join in the same step; each creates a player, but only the
-        // last one is removed from the pool and marked as waiting.
-        foreach (KeyboardInputSettings curKeyboardInput in availableKeyboardInputs)
+        // Several schemes may press join in the same frame; each creates a player, is removed from
+        // the pool and is marked as waiting. The loop runs over a copy of the pool.
+        foreach (KeyboardInputSettings curKeyboardInput in availableKeyboardInputs.ToArray())
         {
             if (Input.GetKeyDown(curKeyboardInput.menuBack))
             {
                 sceneChanger.ChangeScene(MenuSceneChanger.menuMainName);
             }
 
-            if (Input.GetKeyDown(curKeyboardInput.join))
+            if (Input.GetKeyDown(curKeyboardInput.join) && nextPlayerIdx < bodySelectors.Length)
             {
                 CreatePlayer(null, null, curKeyboardInput);
                 joinedKeyboardInput = curKeyboardInput;
+                availableKeyboardInputs.Remove(joinedKeyboardInput);
+                awaitingJoinKeyboards.Add(joinedKeyboardInput);
             }
-        }
-
-        if (joinedKeyboardInput != null)
-        {
-            availableKeyboardInputs.Remove(joinedKeyboardInput);
-            awaitingJoinKeyboards.Add(joinedKeyboardInput);
         }
         
         return joinedKeyboardInput != null;
@@ -217,9 +213,12 @@ public class Lobby : MonoBehaviour
         awaitingJoinKeyboards.RemoveAll(keyboardInput => Input.GetKeyDown(keyboardInput.join));
     }
 
-    void FixedUpdate()
+    /// <summary>
+    /// Runs once a frame, so each join press is read exactly once, never twice nor missed.
+    /// </summary>
+    void Update()
     {
-        // Ready checks are skipped on a step with new joins, so the same press that joins a player
+        // Ready checks are skipped on a frame with new joins, so the same press that joins a player
         // cannot also confirm them.
         bool newJoiners = HandleJoins();
         if (!newJoiners)

@@ -44,7 +44,7 @@ public class Mob : MonoBehaviour
 		foreach (GameObject plyr in players)
 		{
 			if (!plyr)
-				break;
+				continue;
 
 			Vector3 dir = plyr.transform.position - transform.position;
 			float len = dir.sqrMagnitude;
@@ -68,8 +68,8 @@ public class Mob : MonoBehaviour
 			return;
 		}
 		
-		// The mob hits once with no colour for 1 damage and then destroys itself.
-		h.Hit (BulletColor.NULL, 1, transform.position, gameObject);
+		// The mob hits once with no colour for its damage and then destroys itself.
+		h.Hit (BulletColor.NULL, damage, transform.position, gameObject);
 		Destroy (gameObject);
 	}
 		

@@ -22,7 +22,6 @@ public abstract class Pickup : MonoBehaviour
 
         receiver = coll.gameObject;
         HandePickup(receiver);
-        coll.gameObject.SendMessage("PickedUp", SendMessageOptions.DontRequireReceiver);
         receiver.SendMessage("PickedUp", SendMessageOptions.DontRequireReceiver);
 
 	}

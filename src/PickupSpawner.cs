@@ -103,8 +103,9 @@ public class PickupSpawner : MonoBehaviour
 
     private void EnemyDeathHandler(sdk.messaging.IMessage m)
     {
-        // dropChance is a probability from 0 to 1. At 0.5 about half of kills drop a pickup.
-        if (dropChance > UnityEngine.Random.Range(0f, 1f))
+        // dropChance is a probability from 0 to 1. At 0.5 about half of kills drop a pickup. A
+        // stopped spawner drops none.
+        if (spawnerIsActive && dropChance > UnityEngine.Random.Range(0f, 1f))
         {
             // Assumes every ENEMY_KILLED message is a PlayerKilledEnemyMsg.
             PlayerKilledEnemyMsg enemyDeathMsg = (PlayerKilledEnemyMsg)m;

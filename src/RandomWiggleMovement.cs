@@ -48,7 +48,7 @@ public class RandomWiggleMovement : MonoBehaviour
     {
         transform.localPosition =
             Vector3.Lerp(transform.localPosition,
-                new Vector3( rand * movementDistance * originalScale.x, rand * movementDistance * originalScale.y, 0),
+                new Vector3(originalPos.x + rand * movementDistance * originalScale.x, originalPos.y + rand * movementDistance * originalScale.y, 0),
                 Time.deltaTime * movementSpeed);
     }
 

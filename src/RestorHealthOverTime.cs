@@ -7,7 +7,8 @@ public class RestorHealthOverTime : MonoBehaviour
 {
     public ParticleEmitter healParticles;
     Health health;
-    float restoreRate = 30;
+    const float BASE_RESTORE_RATE = 30;
+    float restoreRate = BASE_RESTORE_RATE;
     float restoreMultiplier = 1;
 
 
@@ -36,8 +37,15 @@ public class RestorHealthOverTime : MonoBehaviour
             {
                 restoreMultiplier = 1;
             }
-            // Never under 45 seconds; with two players the default 30 becomes 60.
-            restoreRate = Mathf.Max(45, restoreRate * restoreMultiplier);
+            // Never under 45 seconds; with two players the default 30 becomes 60. Taken from the
+            // base rate, so a later OnEnable does not multiply it again.
+            restoreRate = Mathf.Max(45, BASE_RESTORE_RATE * restoreMultiplier);
+            // A restore already waiting takes the new rate.
+            if (IsInvoking("Restore"))
+            {
+                CancelInvoke("Restore");
+                InvokeRepeating("Restore", restoreRate, restoreRate);
+            }
             // Runs until PlayerManager exists, then only once.
             CancelInvoke("SetRestoreMultiplier");
         }

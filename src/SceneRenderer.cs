@@ -33,7 +33,11 @@ public class SceneRenderer : MonoBehaviour {
         if (Camera.main.targetTexture != null)
         {
             Camera.main.targetTexture.Release();
-            m_antiAliasing = Camera.main.targetTexture.antiAliasing;
+            // Kept only while the texture is not lowered yet, so a second call keeps the original.
+            if (Camera.main.targetTexture.antiAliasing != 1)
+            {
+                m_antiAliasing = Camera.main.targetTexture.antiAliasing;
+            }
             Camera.main.targetTexture.antiAliasing = 1;
             Camera.main.targetTexture.width = Screen.width / width;
             Camera.main.targetTexture.height = Screen.height / height;

@@ -7,7 +7,7 @@ public class SoundManager : MonoBehaviour
 {
     private static SoundManager instance;
 
-    public SoundManager Instance { get { return instance; } }
+    public static SoundManager Instance { get { return instance; } }
 
     void Start()
     {

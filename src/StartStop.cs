@@ -65,8 +65,9 @@ public class StartStop : AbstractState
     public override void Exit()
     {
         base.Exit();
-        // Resets the index so a later Enter starts from the first orbit.
+        // Resets the index and the flag so a later Enter starts from the first orbit.
         orbitIndex = 0;
+        once = true;
         foreach (var o in boss.Orbits)
         {
             o.StopRotating();

@@ -65,7 +65,7 @@ public class SuperFlashText : MonoBehaviour {
             textShadow.effectColor = Color.Lerp(textShadow.effectColor, newShadowColor, Time.unscaledDeltaTime * 7);
         }
 
-        if (randomSolid)
+        if (randomSolid && text != null)
         {
             text.color = Color.Lerp(text.color, newTextColor, Time.unscaledDeltaTime * 5);
         }

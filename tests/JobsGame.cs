@@ -311,11 +311,17 @@ public class JobsGame : EngineTest
             pad.Kill();
             yield return "17.2 dump";                                 // the AutoReviver's time: 5 s a player
             seen.Add(State(pad) + " " + GameObject.Find("AutoReviver").GetComponent<CircleCollider2D>().enabled);
-            yield return "17.3 quit";
+            pad.GetComponent<Shield>().ArmShield(1000);
+            pad.cur = 4;                                              // two players: a point back 60 s after the revival's rate is set
+            float at = Time.time;
+            int t = 18;
+            for (; Time.time < at + 62; t++) yield return t + " dump";
+            seen.Add(pad.cur + " hp");
+            yield return t + " quit";
         }
         Host.Run("lobby", 1, Two());
         float reviverX = GameObject.Find("AutoReviver").transform.position.x;
-        Assert.Equal(new[] { "False 0 at 8.7", "True 5 at 8.7", "3 icons", "True 5 at " + reviverX.ToString("F1", CultureInfo.InvariantCulture) + " True" }, seen);
+        Assert.Equal(new[] { "False 0 at 8.7", "True 5 at 8.7", "3 icons", "True 5 at " + reviverX.ToString("F1", CultureInfo.InvariantCulture) + " True", "5 hp" }, seen);
 
         var lives = new List<int>();
         IEnumerable<string> Alone()

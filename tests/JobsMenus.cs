@@ -77,6 +77,15 @@ public class JobsMenus : EngineTest
         Controls player = Object.FindObjectOfType<Controls>();
         Assert.Equal(ColorMatcher.Instance.GetColor(0), player.transform.Find("Aim").GetComponent<SpriteRenderer>().color);
         Assert.NotEqual(BulletColor.NULL, player.GetComponentInChildren<Gun>().bulletPrefab.GetComponent<Bullet>().color);
+        // A frame that runs two fixed steps: one tap joins and does not also confirm.
+        Play("lobby", "0.2 quit");
+        Time.timeScale = 2;
+        Input.SetKey(KeyCode.Q, true);
+        Step();
+        Input.SetKey(KeyCode.Q, false);
+        Step(5);
+        Assert.Equal("lobby", Engine.SceneName);
+        Assert.Single(Object.FindObjectsOfType<Controls>());
     }
 
     [Fact]
@@ -98,5 +107,9 @@ public class JobsMenus : EngineTest
         Assert.False(panel.Find("LeftArrow").GetComponent<Image>().enabled);
         var lines = HostRun.Run("0.2 pad 0 Start 1; 0.3 pad 0 Start 0; 0.5 tap Q; 0.8 tap Q; 1 pad 0 Start 1; 1.1 pad 0 Start 0; 1.5 dump; 2 quit", "lobby");
         Assert.Equal(2, lines.SkipWhile(l => l != "scene: game").Count(l => l.StartsWith("Player(Clone)")));
+        // A fifth pad finds no panel left and does not join.
+        Play("lobby", Enumerable.Range(0, 5).SelectMany(n => new[] { "0." + (n + 2) + " pad " + n + " Start 1", "0." + (n + 2) + "5 pad " + n + " Start 0" }).Append("0.8 quit").ToArray());
+        Assert.Equal(4, Object.FindObjectsOfType<Controls>().Length);
+        Assert.DoesNotContain(Output, l => l.Contains("Exception"));
     }
 }

@@ -64,8 +64,8 @@ namespace fuckyoumoments
                 return;
             }
 
-            // The check is strict, so maxEnemies + 1 enemies spawn, e.g. 101 for the default.
-            if (spawnedEnemies > maxEnemies)
+            // At most maxEnemies enemies spawn, e.g. 100 for the default.
+            if (spawnedEnemies >= maxEnemies)
             {
                 return;
             }
