@@ -41,8 +41,8 @@ public class EnemySpawner : MonoBehaviour
             mobTime = mobSpawnSpeed;
 
             GameObject mob = Object.Instantiate(enemy, boss.transform.position + new Vector3(
-                (float)UnityEngine.Random.Range(-5, 5),
-                (float)UnityEngine.Random.Range(-5, 5), 0f), Quaternion.identity);
+                UnityEngine.Random.Range(-5, 5),
+                UnityEngine.Random.Range(-5, 5), 0f), Quaternion.identity);
 
             mob.GetComponent<Health>().OnDeath += OnDeath;
             ++numAliveEnemies;

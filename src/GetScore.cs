@@ -37,7 +37,7 @@ public class GetScore : MonoBehaviour
         IRemoteScoreAccessor remoteScoreAccessor = FindObjectOfType<RemoteScoreAccessor>();
         remoteScoreAccessor.Init("http://scores.example/nuescore/");
         
-        remoteScoreAccessor.RequestBestScoresForLvl(levelName, (System.Collections.Generic.List<sdk.score.ScoreEntry> onlineScore) => {
+        remoteScoreAccessor.RequestBestScoresForLvl(levelName, (List<ScoreEntry> onlineScore) => {
 
             int numScoreEntries = onlineScore.Count>numberOfEntries?numberOfEntries: onlineScore.Count;
 

@@ -74,7 +74,7 @@ public class HighscorePostEffects : MonoBehaviour
 
 			if(fakeAbsRand != 0)
 			{
-				rand = absRand = (fakeAbsRand);
+				rand = absRand = fakeAbsRand;
 			}
 
 			currentRate = rate * absRand + 0.1f;

@@ -18,7 +18,7 @@ public class MasterAudio : MonoBehaviour {
 	}
 	
 	public void SetPitchByFunction(float x){
-		float result= ((1f - x+1f)) * x;
+		float result = (1f - x + 1f) * x;
 		SetPitch(result);
 	}
 

@@ -31,7 +31,7 @@ public class ParticleManager : MonoBehaviour {
 
     public void CycleEnd(Vector3 position)
     {
-        GameObject m_hit = (GameObject)Instantiate(cycleEnd, position, Quaternion.identity);
+        Instantiate(cycleEnd, position, Quaternion.identity);
     }
 
     public void ExoDestroyed(Vector3 position, Color color)
@@ -61,12 +61,12 @@ public class ParticleManager : MonoBehaviour {
 
     public void PlayerKilled(Vector3 position)
     {
-        GameObject m_explosion = (GameObject)Instantiate(playerDestroy, position, Quaternion.identity);
+        Instantiate(playerDestroy, position, Quaternion.identity);
     }
 
     public void EnemyKilled(Vector3 position)
     {
-        GameObject m_explosion = (GameObject)Instantiate(enemyKilled, position, Quaternion.identity);
+        Instantiate(enemyKilled, position, Quaternion.identity);
     }
 
     public void Update()

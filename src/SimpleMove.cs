@@ -18,7 +18,7 @@ public class SimpleMove : MonoBehaviour
         {
             // Normalize so we don't move faster diagonally
             direction.Normalize();
-            this.direction = (Vector3) direction;
+            this.direction = direction;
         }
 
         this.speed = speed;

@@ -14,7 +14,7 @@ public class SpawnTurret : AbstractState
         // Needs the concrete Boss type for the prefab and transform. Any other IBoss makes this
         // cast throw.
         var b = (Boss)boss;
-        var turret = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(b.turretPrefab, b.transform.position, UnityEngine.Quaternion.identity);
+        var turret = UnityEngine.Object.Instantiate(b.turretPrefab, b.transform.position, UnityEngine.Quaternion.identity);
 
         // set owner!!! 
         Turret g = turret.GetComponent<Turret>();

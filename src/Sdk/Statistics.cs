@@ -168,7 +168,7 @@ namespace sdk
             elapsedGameTimeInMs += (int) elapsedSinceLastAction.TotalMilliseconds;
             // Stopping the timer keeps a later pause or game over from counting the same span
             // again.
-            lastStartTime = default(DateTime?);
+            lastStartTime = null;
         }
 
         private PlayerStats GetOrCreatePlayerStats(Health player)

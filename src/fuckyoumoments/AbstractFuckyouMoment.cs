@@ -31,7 +31,7 @@ namespace fuckyoumoments
         {
             this.state = State.Active;
 
-            CycleMaster.CycleStarted += new IntDelegate(this.OnCycleEnded);
+            CycleMaster.CycleStarted += this.OnCycleEnded;
         }
 
         public virtual void Stop()
@@ -40,7 +40,7 @@ namespace fuckyoumoments
 
             // Removing a fresh delegate works because delegate equality compares target and
             // method.
-            CycleMaster.CycleStarted -= new IntDelegate(this.OnCycleEnded);
+            CycleMaster.CycleStarted -= this.OnCycleEnded;
         }
 
         private void OnCycleEnded(int nextCycle)

@@ -27,9 +27,9 @@ namespace fuckyoumoments
             // Each filter type is looked up once; if one is missing its entry is null and the
             // loops would fail.
             m_audioFilters = new List<Behaviour>();
-            m_audioFilters.Add((Behaviour)Object.FindObjectOfType<AudioDistortionFilter>() as Behaviour);
-            m_audioFilters.Add((Behaviour)Object.FindObjectOfType<AudioHighPassFilter>() as Behaviour);
-            m_audioFilters.Add((Behaviour)Object.FindObjectOfType<AudioLowPassFilter>() as Behaviour);
+            m_audioFilters.Add(Object.FindObjectOfType<AudioDistortionFilter>());
+            m_audioFilters.Add(Object.FindObjectOfType<AudioHighPassFilter>());
+            m_audioFilters.Add(Object.FindObjectOfType<AudioLowPassFilter>());
         }
 
         public override void Update()

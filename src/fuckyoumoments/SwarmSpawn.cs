@@ -82,9 +82,9 @@ namespace fuckyoumoments
 
         private void Spawn()
         {
-            var enemy = Object.Instantiate(enemyPrefab,
+            Object.Instantiate(enemyPrefab,
                 boss.transform.position + new Vector3(Random.Range(-5, 5), Random.Range(-5, 5), 0),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
         }
     }
 }
