@@ -50,7 +50,7 @@ public class AbstractState : IState
         elapsed = 0;
         if (EnableDefaultBossRotation)
         {
-            boss.StartRotating(5, Rotate.RotDirection.Right);
+            boss.StartRotating(Boss.DEFAULT_ROT_SPEED, Rotate.RotDirection.Right);
         }
     }
 

@@ -10,8 +10,5 @@ public class Constants : MonoBehaviour
 
 	// Files
 	public const string HIGH_SCORE_FILE_NAME = "score";
-	/// <summary>
-	/// Must match the file name that MenuSettings reads and writes.
-	/// </summary>
 	public const string USER_SETTINGS_FILE = "userFile";
 }

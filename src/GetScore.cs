@@ -63,7 +63,7 @@ public class GetScore : MonoBehaviour
     public void ShowOffline(string newName)
     {
         // Shows the whole local table, so the entry limit becomes the file's entry count.
-        score = new Deserializer().Deserialize("score");
+        score = new Deserializer().Deserialize(Constants.HIGH_SCORE_FILE_NAME);
         numberOfEntries = score.Count;
 
         ShowScore(newName);
@@ -133,14 +133,14 @@ public class GetScore : MonoBehaviour
 
     public KeyValuePair<string, int> GetCurrentScore()
     {
-        List<KeyValuePair<string, int>> temp = new Deserializer().Deserialize("score");
+        List<KeyValuePair<string, int>> temp = new Deserializer().Deserialize(Constants.HIGH_SCORE_FILE_NAME);
         return temp[temp.Count - 1];
     }
     
     void Serialize()
     {
         Serializer serializer = new Serializer();
-        serializer.SerializeObject(score, "score");
+        serializer.SerializeObject(score, Constants.HIGH_SCORE_FILE_NAME);
     }
 
     private static int Compair(KeyValuePair<string, int> a, KeyValuePair<string, int> b)

@@ -103,7 +103,7 @@ public class MenuSettings : MonoBehaviour
 	static bool DeserializeSettings()
 	{
 		string json;
-		using (StreamReader reader = new StreamReader(new FileStream("userFile", FileMode.Open)))
+		using (StreamReader reader = new StreamReader(new FileStream(Constants.USER_SETTINGS_FILE, FileMode.Open)))
 		{
 			json = reader.ReadToEnd();
 		}
@@ -122,7 +122,7 @@ public class MenuSettings : MonoBehaviour
 	static void SerializeSettings()
 	{
 		// FileMode.Create truncates any existing file, so each save replaces the whole content.
-		using (StreamWriter writer = new StreamWriter(new FileStream("userFile", FileMode.Create)))
+		using (StreamWriter writer = new StreamWriter(new FileStream(Constants.USER_SETTINGS_FILE, FileMode.Create)))
 		{
 			writer.Write(JsonUtility.ToJson(m_userSettings));
 		}

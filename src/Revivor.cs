@@ -9,7 +9,7 @@ public class Revivor : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        var friends = GameObject.FindGameObjectsWithTag("Friend");
+        var friends = GameObject.FindGameObjectsWithTag(Constants.TAG_FRIEND);
         this.friendHealths = new Health[friends.Length];
         this.friendRevivable = new Revivable[friends.Length];
         for (int i = 0; i < friends.Length; ++i)

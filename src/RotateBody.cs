@@ -27,6 +27,6 @@ public class RotateBody : AbstractState
     {
         base.Exit();
         // reset rotation
-        boss.StartRotating(5);
+        boss.StartRotating(Boss.DEFAULT_ROT_SPEED);
     }
 }

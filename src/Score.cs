@@ -94,31 +94,31 @@ public class Score : MonoBehaviour
 	{
 		try
 		{
-			highScore = Deserialize("score");
+			highScore = Deserialize(Constants.HIGH_SCORE_FILE_NAME);
 		}
 		catch (Exception e)
 		{
 			print(e.Message);
 			// Any read failure, not only a missing file, restarts the table as empty, and the next
 			// write overwrites the old file.
-			Debug.LogError("File does not exist: " + "score" + ".\nFile will be created.");
+			Debug.LogError("File does not exist: " + Constants.HIGH_SCORE_FILE_NAME + ".\nFile will be created.");
 			highScore = new List<KeyValuePair<string,int>>();
 		}
 		
 		highScore.Add(new KeyValuePair<string,int>(playerName, score));
-		SerializeObject(highScore, "score");
+		SerializeObject(highScore, Constants.HIGH_SCORE_FILE_NAME);
 	}
 
 	void SaveScoreInList()
 	{
 		try
 		{
-			highScore = Deserialize("score");
+			highScore = Deserialize(Constants.HIGH_SCORE_FILE_NAME);
 		}
 		catch (Exception e)
 		{
 			print(e.Message);
-			Debug.LogError("File does not exist: " + "score" + ".\nFile will be created.");
+			Debug.LogError("File does not exist: " + Constants.HIGH_SCORE_FILE_NAME + ".\nFile will be created.");
 			highScore = new List<KeyValuePair<string,int>>();
 		}
 
@@ -133,7 +133,7 @@ public class Score : MonoBehaviour
 		if (highScore.Count == 0)
 			highScore.Add(new KeyValuePair<string,int> ("name", score));
 		
-		SerializeObject(highScore, "score");
+		SerializeObject(highScore, Constants.HIGH_SCORE_FILE_NAME);
 	}
 	
 	public void SaveHighScore()
