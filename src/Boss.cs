@@ -242,8 +242,8 @@ public class Boss : MonoBehaviour, IBoss
         orbit.AddWeapon(weaponType, 180);
 
         // Also extend core for weapons to fit
-        var transor = orbitInstance.transform.Find("OrbitSprite");
-        transor.transform.localScale = new Vector3(orbit.Radius, orbit.Radius, 1);
+        var orbitSprite = orbitInstance.transform.Find("OrbitSprite");
+        orbitSprite.localScale = new Vector3(orbit.Radius, orbit.Radius, 1);
     }
 
     #region GIZMO_DEBUG

@@ -80,9 +80,9 @@ public class BulletPool : MonoBehaviour {
         GameObject bullet = Instantiate(bulletPrefabs[bulletId], transform.position, transform.rotation) as GameObject;
         // New bullets are parented under the pool object.
         bullet.transform.parent = transform;
-        Bullet test = bullet.GetComponent<Bullet>();
-        test.PrefabId = bulletId;
-        return test;
+        Bullet b = bullet.GetComponent<Bullet>();
+        b.PrefabId = bulletId;
+        return b;
     }
 
 }

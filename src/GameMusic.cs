@@ -16,7 +16,7 @@ public class GameMusic : MonoBehaviour
         get { return defaultClip; }
     }
 
-    private float defaultVoulme;
+    private float defaultVolume;
 
     void Awake()
     {
@@ -27,7 +27,7 @@ public class GameMusic : MonoBehaviour
 	{
 		musicSource = GetComponent<AudioSource>();
         defaultClip = musicSource.clip;
-        defaultVoulme = musicSource.volume;
+        defaultVolume = musicSource.volume;
 
         sdk.messaging.MessagingSystem.Instance.Register(
             sdk.messaging.MessageType.GAME_PAUSED.ToString(),
@@ -48,7 +48,7 @@ public class GameMusic : MonoBehaviour
     }
     public void ResetVolume()
     {
-        this.musicSource.volume = defaultVoulme;
+        this.musicSource.volume = defaultVolume;
     }
 
     public void ChangeTrack(AudioClip clip)

@@ -83,11 +83,11 @@ public class Gun : BaseGun {
 
     protected void ShootBullet(Vector3 position, Quaternion rotation)
     {
-        Bullet test = BulletPool.Instance.RequestBullet(bulletPrefab);
+        Bullet bullet = BulletPool.Instance.RequestBullet(bulletPrefab);
 
-        test.SetStartState(position, rotation, Owner);
+        bullet.SetStartState(position, rotation, Owner);
         // Activate follows SetStartState so a reused bullet's lifetime restarts from zero.
-        test.Activate();
+        bullet.Activate();
     }
 
 }

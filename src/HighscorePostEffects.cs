@@ -14,7 +14,7 @@ public class HighscorePostEffects : MonoBehaviour
 	private Fisheye fisheye;
 	private VignetteAndChromaticAberration vignette;
 	private float originalStrengthYFE;
-	private float originalStrenghtV;
+	private float originalStrengthV;
 	private float fakeAbsRand = 0;
 
 	public static HighscorePostEffects Instance
@@ -44,7 +44,7 @@ public class HighscorePostEffects : MonoBehaviour
 	   originalStrengthYFE = fisheye.strengthY;
        vignette = GetComponent<VignetteAndChromaticAberration>();
 	   // The vignette baseline is fixed at 1.7 rather than read from the component.
-	   originalStrenghtV = 1.7f;
+	   originalStrengthV = 1.7f;
 	   currentRate = rate;
     }
 
@@ -63,7 +63,7 @@ public class HighscorePostEffects : MonoBehaviour
 			// The lerp factor scales with |rand|, so weak cycles drift slowly; the first cycle has
 			// rand 0 and no change.
 			fisheye.strengthY = Mathf.Lerp(fisheye.strengthY, originalStrengthYFE + rand * strengthFE, Time.deltaTime * lerpSpeed * absRand);
-		   	vignette.axialAberration = Mathf.Lerp(vignette.axialAberration, originalStrenghtV + rand * strengthVignette, Time.deltaTime * lerpSpeed * absRand);
+		   	vignette.axialAberration = Mathf.Lerp(vignette.axialAberration, originalStrengthV + rand * strengthVignette, Time.deltaTime * lerpSpeed * absRand);
 		   	vignette.blur = Mathf.Lerp(vignette.blur, 0.01f + absRand * 0.3f , Time.deltaTime * lerpSpeed * absRand);
 		}
 	   else

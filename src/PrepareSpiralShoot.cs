@@ -4,7 +4,7 @@ using UnityEngine;
 public class PrepareSpiralShoot : AbstractState
 {
     const int LINE_BULLET_ORBITS_REQUIRED = 1;
-    const int MAX_LINE_BULLEt_ORBITS = 2;
+    const int MAX_LINE_BULLET_ORBITS = 2;
 
     const int TURN_SPEED = 120;
 
@@ -30,7 +30,7 @@ public class PrepareSpiralShoot : AbstractState
                 orbitCount++;
                 relevantOrbits.Add(orbit);
 
-                if (orbitCount == MAX_LINE_BULLEt_ORBITS)
+                if (orbitCount == MAX_LINE_BULLET_ORBITS)
                 {
                     return true;
                 }

@@ -6,11 +6,11 @@ public class UI_ReviveProgress : MonoBehaviour {
     AutoReviver m_reviver;
     private List<KeyValuePair<float, Revivable>> m_dead;
     private Image[] m_images;
-    private Image m_fristImage;
+    private Image m_firstImage;
 
 	void Start () {
         m_images = gameObject.GetComponentsInChildren<Image>();
-        m_fristImage = gameObject.GetComponentInChildren<Image>();
+        m_firstImage = gameObject.GetComponentInChildren<Image>();
         m_reviver = AutoReviver.Instance;
         m_dead = m_reviver.Dead;
 	}
@@ -24,12 +24,12 @@ public class UI_ReviveProgress : MonoBehaviour {
         transform.position = m_reviver.transform.position;
         if (m_dead == null || m_dead.Count <= 0)
         {
-            m_fristImage.enabled = false;
+            m_firstImage.enabled = false;
             m_dead = m_reviver.Dead;
             return;
         }
-        m_fristImage.enabled = true;
-        m_fristImage.fillAmount = m_reviver.progress;
+        m_firstImage.enabled = true;
+        m_firstImage.fillAmount = m_reviver.progress;
 
 
     }

@@ -31,7 +31,7 @@ namespace fuckyoumoments
         {
             this.state = State.Active;
 
-            CycleMaster.CycleStarted += this.OnCycleEnded;
+            CycleMaster.CycleStarted += this.OnCycleStarted;
         }
 
         public virtual void Stop()
@@ -40,10 +40,10 @@ namespace fuckyoumoments
 
             // Removing a fresh delegate works because delegate equality compares target and
             // method.
-            CycleMaster.CycleStarted -= this.OnCycleEnded;
+            CycleMaster.CycleStarted -= this.OnCycleStarted;
         }
 
-        private void OnCycleEnded(int nextCycle)
+        private void OnCycleStarted(int nextCycle)
         {
             this.Stop();
         }
