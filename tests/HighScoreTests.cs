@@ -13,8 +13,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 15 to 19: game over, the high-score table, the online score tester and table, the touch keyboard.</summary>
-public class JobsScores : EngineTest
+/// <summary>Game over, the high-score table, the online score tester and table, the touch keyboard.</summary>
+public class HighScoreTests : EngineTest
 {
     static void WriteScores(string file, params (string, int)[] entries)
     {

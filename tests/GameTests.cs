@@ -9,14 +9,14 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// <summary>Jobs 6 to 14 and 20: the game scene, played from the lobby through the host.</summary>
-public class JobsGame : EngineTest
+/// <summary>The game scene, played from the lobby through the host.</summary>
+public class GameTests : EngineTest
 {
     const string Join = "0 tap Q; 0.5 tap Q; 1 tap Q";                       // a keyboard player, the game from 0.52 s
     const string JoinPad = "0 tap Q; 0.2 pad 0 Start 1; 0.3 pad 0 Start 0; 0.5 tap Q; 0.6 pad 0 Start 1; 0.7 pad 0 Start 0";
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-    public JobsGame()
+    public GameTests()
     {
         // CycleMaster's static events would keep the handlers of earlier in-process games.
         foreach (FieldInfo f in typeof(CycleMaster).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
@@ -81,7 +81,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job6_CountdownAtSlowedTimeThenFight()
+    public void CountdownAtSlowedTimeThenFight()
     {
         var dumps = Dumps(HostRun.Run(Join + "; 1.5 dump; 2.5 dump; 3.5 dump; 4.5 dump; 6 dump; 6.5 quit", "lobby"));
         string[] counted = dumps.Take(4).Select(d => d.Single(l => l.StartsWith("CountDownText: ")).Substring(15)).ToArray();
@@ -92,7 +92,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job7_PlayersMoveStayOnScreenAimAndShootPooledBullets()
+    public void PlayersMoveStayOnScreenAimAndShootPooledBullets()
     {
         Transform keys = null, pad = null;
         int aliveWhileShooting = 0;
@@ -117,7 +117,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job8_ShapesOfTheBulletsColourDieThenTheBossGrowsAndZoomsOut()
+    public void ShapesOfTheBulletsColourDieThenTheBossGrowsAndZoomsOut()
     {
         int phase = 0, shapesBefore = 0;
         float hitWrong = -1, hitRight = -1, bar = 0, full = 0, slow = 0, size = 0, reviverX = 0;
@@ -163,7 +163,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job9_MobsSpawnNearTheBossChaseHurtAndScoreTen()
+    public void MobsSpawnNearTheBossChaseHurtAndScoreTen()
     {
         var dumps = Dumps(HostRun.Run(Join + "; 8 dump; 9 dump; 10 dump; 11 dump; 12 down RightArrow; 12 down UpArrow; 16 dump; 16.1 quit", "lobby"));
         float[] player = At(dumps[0].Single(l => l.StartsWith("Player")));
@@ -176,7 +176,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job10_PickupsApplyAndEndAfterTheirTime()
+    public void PickupsApplyAndEndAfterTheirTime()
     {
         Player player = null;
         var seen = new Dictionary<string, object>();
@@ -224,7 +224,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job11_TurretsLeaveTheBossSettleShootAndScore75()
+    public void TurretsLeaveTheBossSettleShootAndScore75()
     {
         // Started at cycle 3: the end of cycle 4 allows the turret states.
         var path = new List<Vector3>();
@@ -256,7 +256,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job12_MomentsRunTenSecondsNeverTheSameTwiceInARow()
+    public void MomentsRunTenSecondsNeverTheSameTwiceInARow()
     {
         var active = new List<(float time, FuckyouType? type)>();
         var effects = new HashSet<string>();
@@ -287,7 +287,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job13_DeadPlayersReviveByFriendOrAtTheAutoReviverAndOnePlayerHasThreeLives()
+    public void DeadPlayersReviveByFriendOrAtTheAutoReviverAndOnePlayerHasThreeLives()
     {
         Health keys = null, pad = null;
         var seen = new List<string>();
@@ -342,7 +342,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job14_PadStartPausesAction2ResumesAction3EndsToTheLobby()
+    public void PadStartPausesAction2ResumesAction3EndsToTheLobby()
     {
         var lines = HostRun.Run(JoinPad + "; 7 pad 0 Start 1; 7.1 pad 0 Start 0; 7.5 dump; 8 pad 0 Action2 1; 8.1 pad 0 Action2 0; 8.5 dump; " +
             "9 pad 0 Start 1; 9.1 pad 0 Start 0; 9.5 pad 0 Action3 1; 9.6 pad 0 Action3 0; 12 dump; 12.1 quit", "lobby");
@@ -355,7 +355,7 @@ public class JobsGame : EngineTest
     }
 
     [Fact]
-    public void Job20_AssignControllerGivesThePadOrThrows()
+    public void AssignControllerGivesThePadOrThrows()
     {
         GameObject Placed()
         {

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 5: splash, main menu, settings, quit and the lobby, through the host.</summary>
-public class JobsMenus : EngineTest
+/// <summary>Splash, main menu, settings, quit and the lobby, through the host.</summary>
+public class MenuTests : EngineTest
 {
     static void Play(string scene, params string[] script) { Host.Run(scene, 1, script); }
 
