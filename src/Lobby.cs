@@ -141,7 +141,6 @@ public class Lobby : MonoBehaviour
         // Always assigns defaultControllerInput, not the controllerInputSettings argument.
         playerParams.controllerInput = defaultControllerInput;
         playerParams.keyboardInput = keyboardInputSettings;
-        Motion playerMotion = playerTransform.gameObject.GetComponent<Motion>();
 
         playerTransform.SendMessage("Joined", nextPlayerIdx, SendMessageOptions.DontRequireReceiver);
         bodySelectors[nextPlayerIdx].SendMessage("Joined", playerTransform);
