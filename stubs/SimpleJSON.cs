@@ -1,6 +1,6 @@
 // Stands in for the SimpleJSON library, a plain stand-in over System.Text.Json: Parse, node[int],
-// node[string], AsInt, AsLong, implicit string. A missing entry (index past the end, missing key, JSON null,
-// or the parse of an empty or invalid string) is a node that equals null.
+// node[string], AsInt, AsLong, implicit string. A missing entry (index past the end, missing key,
+// JSON null, or the parse of an empty or invalid string) is a node that equals null.
 using System;
 using System.Globalization;
 using System.Text.Json.Nodes;

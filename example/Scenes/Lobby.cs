@@ -91,7 +91,7 @@ public static partial class Scenes
         GameObject inControl = Build.Obj("InControl", typeof(InControlManager));
         Weapons();
         GameObject players = Build.Obj("Players");
-        GameObject lobby = Build.Obj("Lobby", typeof(Lobby));   // before the panels: its FixedUpdate runs first
+        GameObject lobby = Build.Obj("Lobby", typeof(Lobby));   // before the panels: its Update runs first
         GameObject[] bodies = { Build.Prefab(Body("Body0")), Build.Prefab(Body("Body1")), Build.Prefab(Body("Body2")), Build.Prefab(Body("Body3")) };
         GameObject canvas = Build.Obj("Canvas", typeof(RectTransform));
         GameObject panels = Build.Obj("Panels", canvas.transform, typeof(RectTransform));
